@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,21 +11,26 @@ using Object = UnityEngine.Object;
 
 // Drives the example's GamePlay scene as a player would: commands, frames and the text screen.
 static class Play {
-    // Loads the scene with the first piece of the given type (0..6 as in Data) and runs its first frames.
-    public static void Start(int type = 6) {
+    // Loads the scene with the first piece of the given type (0..6 as in Data), runs its first
+    // frames and returns the first bag: that piece, then the five next.
+    public static List<int> Start(int type = 6) {
         Console.SetError(TextWriter.Null);
         Time.timeScale = 1;
         Engine.quit = false;
         int seed = 0;
-        for (UnityEngine.Random.InitState(seed); new Game_manager().random_bag()[0] != type; UnityEngine.Random.InitState(++seed)) { }
+        List<int> bag;
+        for (UnityEngine.Random.InitState(seed); (bag = new Game_manager().random_bag())[0] != type; UnityEngine.Random.InitState(++seed)) { }
         UnityEngine.Random.InitState(seed);
         GamePlay.Load();
         Run("wait 2");
+        return bag;
     }
 
     public static void Run(params string[] lines) {
         foreach (var line in lines) Assert.Null(GamePlay.Run(line));
     }
+
+    public static Game_manager Game => Find<Game_manager>();
 
     public static T Find<T>() where T : Object => Object.FindFirstObjectByType<T>();
 
@@ -43,7 +49,7 @@ static class Play {
 
     // Fills a field cell in Game_manager.grid and on the board, as a locked block would.
     public static void Block(int y, int x) {
-        Find<Game_manager>().grid[y][x] = 'x';
+        Game.grid[y][x] = 'x';
         Find<Board>().SetBlock(y, x, 0);
     }
 }
