@@ -17,6 +17,7 @@ static class Play {
         Console.SetError(TextWriter.Null);
         Time.timeScale = 1;
         Engine.quit = false;
+        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode))) Input.Release(key);
         int seed = 0;
         List<int> bag;
         for (UnityEngine.Random.InitState(seed); (bag = new Game_manager().random_bag())[0] != type; UnityEngine.Random.InitState(++seed)) { }
