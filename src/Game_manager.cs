@@ -105,12 +105,14 @@ public class Game_manager : MonoBehaviour
         return randomInts;
     }
     public void showGameoverUI() {
-        // The best score is only shown here, never written back to PlayerPrefs.
+        // The best score is kept in PlayerPrefs whenever it is beaten.
         int best = PlayerPrefs.GetInt("BestScore", 0);
         if (score > best) {
             best = score;
+            PlayerPrefs.SetInt("BestScore", best);
         }
         
+        gameOver_ScoreText.text = "Score :\n " + score.ToString().PadLeft(7,'0');
         gameOver_BestScoreText.text = "Best Score :\n " + best.ToString().PadLeft(7,'0');
         gameOver.ShowGameOver();
     }

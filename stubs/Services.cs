@@ -39,6 +39,7 @@ namespace UnityEngine {
     public static class PlayerPrefs {
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public static int GetInt(string key, int defaultValue) => ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static void SetInt(string key, int value) => ints[key] = value;
     }
 
     public static class Application {

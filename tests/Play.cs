@@ -18,12 +18,18 @@ static class Play {
         Time.timeScale = 1;
         Engine.quit = false;
         foreach (KeyCode key in Enum.GetValues(typeof(KeyCode))) Input.Release(key);
+        var bag = Seed(type);
+        GamePlay.Load();
+        Run("wait 2");
+        return bag;
+    }
+
+    // Seeds Random so that the next game's first bag starts with the given type, and returns that bag.
+    public static List<int> Seed(int type) {
         int seed = 0;
         List<int> bag;
         for (UnityEngine.Random.InitState(seed); (bag = new Game_manager().random_bag())[0] != type; UnityEngine.Random.InitState(++seed)) { }
         UnityEngine.Random.InitState(seed);
-        GamePlay.Load();
-        Run("wait 2");
         return bag;
     }
 
