@@ -188,7 +188,7 @@ namespace UnityEngine {
             }
         }
 
-        static bool Runs(MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy && !b.gameObject.destroyed;
+        static bool Runs(MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
         // An exception in a script is logged and the frame goes on, as in the engine.
         static void Call(MonoBehaviour b, string method) {
@@ -215,7 +215,8 @@ namespace UnityEngine {
             var text = new StringBuilder();
             if (cells.Count > 0) {
                 int x0 = cells.Keys.Min(c => c.x), x1 = cells.Keys.Max(c => c.x);
-                for (int y = cells.Keys.Max(c => c.y); y >= cells.Keys.Min(c => c.y); y--) {
+                int y0 = cells.Keys.Min(c => c.y), y1 = cells.Keys.Max(c => c.y);
+                for (int y = y1; y >= y0; y--) {
                     var row = new StringBuilder();
                     for (int x = x0; x <= x1; x++) row.Append(cells.TryGetValue((x, y), out char m) ? m : ' ');
                     text.AppendLine(row.ToString().TrimEnd());
