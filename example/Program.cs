@@ -20,7 +20,7 @@ public static class GamePlay {
         new GameObject(name, parent).AddComponent<T>();
 
     // Sets a [SerializeField] as the scene file would.
-    static void Wire(object target, string field, object value) =>
+    public static void Wire(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
     public static void Build() {

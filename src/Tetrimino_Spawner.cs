@@ -24,10 +24,10 @@ public class Tetrimino_Spawner : MonoBehaviour
         if(!data)
         {
             data = FindFirstObjectByType<Data>();
-            if(prefabs.Count == 0)
-            {
-                prefabs = data.prefabs;
-            }
+        }
+        if(prefabs.Count == 0)
+        {
+            prefabs = data.prefabs;
         }
         // Out-of-range indices, including -1, only log a warning and spawn nothing.
         if (index >= 0 && index < prefabs.Count)

@@ -32,6 +32,16 @@ public class PauseTests {
     }
 
     [Fact]
+    public void KeyBindingManagerTakesNoKeyWithoutAChosenSlotNorAMouseButton() {
+        Play.Start();
+        var keys = new GameObject("KeyBindingManager").AddComponent<KeyBindingManager>();
+        GamePlay.Wire(keys, "settings", Play.Find<Settings>());
+        GamePlay.Wire(keys, "data", Play.Find<Data>());
+        Play.Run("press Escape", "release Escape", "press A", "release A", "click key 3", "press Mouse1", "release Mouse1");
+        Assert.Equal(new[] { "Turn left: Z", "Turn right: X", "Hold: C", "Left: LeftArrow" }, Play.Screen()[23..27]);
+    }
+
+    [Fact]
     public void SliderAndMillisecondsBoxSetTheKeyRepeatDelay() {
         Play.Start();
         Play.Run("press Escape", "release Escape", "slide 0.25");

@@ -16,4 +16,13 @@ public class StartTests {
         Assert.Contains("Lines: 0000000", screen);
         Assert.Contains("Level: 0000000", screen);
     }
+
+    [Fact]
+    public void SpawnerWithDataSetInTheSceneSpawnsBeforeItsOwnStart() {
+        Play.Start();
+        GamePlay.Load();
+        GamePlay.Wire(Play.Find<Tetrimino_Spawner>(), "data", Play.Find<Data>());
+        Play.Run("wait 2");
+        Assert.NotNull(Play.Piece());
+    }
 }
