@@ -60,7 +60,6 @@ public class Game_manager : MonoBehaviour
 
     public void CheckAndClearLines(int tspin) {
         int n = 0;
-        n = 0;
         // Scans bottom-up; after removing row y the rows above shift down, so y++ rechecks the
         // same index.
         for (int y = height - 1; y >= 0; y--) {
@@ -99,10 +98,9 @@ public class Game_manager : MonoBehaviour
 
     public List<int> random_bag() {
 
-        var randomInts = Enumerable.Range(0, 7)
+        return Enumerable.Range(0, 7)
                            .OrderBy(x => Random.value)
                            .ToList();
-        return randomInts;
     }
     public void showGameoverUI() {
         // The best score is kept in PlayerPrefs whenever it is beaten.

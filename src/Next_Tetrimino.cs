@@ -60,8 +60,7 @@ public class Next_Tetrimino : MonoBehaviour
     /// refills to five.
     /// </summary>
     public void Spawn() {
-        Vector2 givenPos = new Vector2( 0 , 0);
-        tetrimino_Spawner.SpawnPrefab(next[0], givenPos);
+        tetrimino_Spawner.SpawnPrefab(next[0], new Vector2(0,0));
         next.RemoveAt(0);
         Destroy(next_prefab[0]);
         next_prefab.RemoveAt(0);

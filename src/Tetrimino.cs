@@ -142,10 +142,7 @@ public class Tetrimino : MonoBehaviour
         ghostblock.name += "(ghost)";
         foreach (var o in ghostblock.GetComponentsInChildren<SpriteRenderer>())
         {
-            var color2 = o.color;
-            color2 = new Color32(0, 0, 0, 128);
-
-            o.color = color2;
+            o.color = new Color32(0, 0, 0, 128);
         }
 
         // If the spawn spot is already blocked the game ends and this piece and its ghost are
@@ -533,8 +530,7 @@ public class Tetrimino : MonoBehaviour
         // instead.
         if (tetrimino_type != -1)
         {
-            Vector2 tmp_offset = new Vector2(0,0);
-            tetrimino_Spawner.SpawnPrefab(tetrimino_type, tmp_offset);
+            tetrimino_Spawner.SpawnPrefab(tetrimino_type, new Vector2(0,0));
         }
         else
         {
