@@ -43,14 +43,14 @@ public class Next_Tetrimino : MonoBehaviour
         }
         next.Add(game_manager.bag[0]);
         game_manager.bag.RemoveAt(0);
-        Vector3Int point_index = new Vector3Int(240, -160);
+        Vector3Int pos = new Vector3Int(240, -160);
         int n = 1;
         // Pieces 0 and 1 sit 16 units higher than the 3x3 pieces.
         if (next[next.Count - 1] < 2) n = 0;
         else n = 1;
 
-        point_index.y = point_index.y - (n * 16);
-        GameObject temp = Instantiate(prefabs[next[next.Count - 1]], point_index, Quaternion.identity, Clone_Folder);
+        pos.y = pos.y - (n * 16);
+        GameObject temp = Instantiate(prefabs[next[next.Count - 1]], pos, Quaternion.identity, Clone_Folder);
         temp.GetComponent<Tetrimino>().enabled = false;
         next_prefab.Add(temp);
     }
